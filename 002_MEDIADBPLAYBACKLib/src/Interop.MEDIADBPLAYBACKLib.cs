@@ -1,0 +1,387 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Configuration.Assemblies;
+
+namespace MEDIADBPLAYBACKLib
+{
+    internal sealed partial class _IMediaPlayBackEvents_EventProvider : _IMediaPlayBackEvents_Event, IDisposable
+    {
+        /// <summary>
+        /// Set once by the constructor; used by Init to look up the event connection point.
+        /// </summary>
+        private UCOMIConnectionPointContainer m_ConnectionPointContainer;
+        /// <summary>
+        /// One entry per Advise call. Null while nothing is subscribed, as is m_ConnectionPoint.
+        /// </summary>
+        private System.Collections.ArrayList m_aEventSinkHelpers;
+
+        /// <summary>
+        /// Null means not yet looked up, or cleared after the last handler was removed. The next
+        /// add then calls Init again.
+        /// </summary>
+        private UCOMIConnectionPoint m_ConnectionPoint;
+
+        /// <summary>
+        /// Looks up the connection point for the event interface identified by these bytes and
+        /// starts an empty helper list. It runs under the caller's lock.
+        /// </summary>
+        private void Init()
+        {
+            UCOMIConnectionPoint pCP = null;
+            Guid tmp = new Guid(new byte[] { 0xad, 0x98, 0x98, 0x8c, 0x0, 0x4f, 0xc9, 0x49, 0xbc, 0xa5, 0x99, 0x25, 0x5a, 0x6e, 0x39, 0x8d });
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
+
+            m_ConnectionPoint = pCP;
+            m_aEventSinkHelpers = new System.Collections.ArrayList() ; 
+        }
+
+        public void add_OnRequestNextPlayFileName(_IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler d)
+        {
+            // Locking on this keeps the connection point, the helper list and the cookies
+            // consistent across threads. The finally block releases the lock even when Advise
+            // throws.
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // The helper is created before the delegate is stored because Advise needs the
+                // sink object.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                // The cookie identifies this one subscription, and Unadvise needs it later. If
+                // Advise throws, the helper is never added to the list.
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                // Only this handler's field is set. The other delegate fields stay null, which the
+                // null check in the remove methods relies on.
+                sinkHelper.m_OnRequestNextPlayFileNameDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnRequestNextPlayFileName(_IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // The count is read before any removal. The loop exits right after a RemoveAt, so
+                // the stale count is never used to index the shortened list.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    // Only helpers whose field for this event is set can match. Delegate.Equals
+                    // compares target and method, so an equal delegate created elsewhere also
+                    // matches. If no helper matches, nothing changes.
+                    if (null != sinkHelper.m_OnRequestNextPlayFileNameDelegate && sinkHelper.m_OnRequestNextPlayFileNameDelegate.Equals(d))
+                    {
+                        // Only the first match is removed. A handler added twice needs two
+                        // removes.
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        // The count was taken before the removal, so 1 means the list is now
+                        // empty. Dropping both fields makes the next add run Init again.
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void add_OnClick(_IMediaPlayBackEvents_OnClickEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // Same steps as add_OnRequestNextPlayFileName, storing the click handler.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                sinkHelper.m_OnClickDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnClick(_IMediaPlayBackEvents_OnClickEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    if (null != sinkHelper.m_OnClickDelegate && sinkHelper.m_OnClickDelegate.Equals(d))
+                    {
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void add_OnRequestAVIFileName(_IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // Same steps as add_OnRequestNextPlayFileName, for the video file name request.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                sinkHelper.m_OnRequestAVIFileNameDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnRequestAVIFileName(_IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    if (null != sinkHelper.m_OnRequestAVIFileNameDelegate && sinkHelper.m_OnRequestAVIFileNameDelegate.Equals(d))
+                    {
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void add_OnAVINotify(_IMediaPlayBackEvents_OnAVINotifyEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // Same steps as add_OnRequestNextPlayFileName, for the notify event.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                sinkHelper.m_OnAVINotifyDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnAVINotify(_IMediaPlayBackEvents_OnAVINotifyEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    if (null != sinkHelper.m_OnAVINotifyDelegate && sinkHelper.m_OnAVINotifyDelegate.Equals(d))
+                    {
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void add_OnNotifyTime(_IMediaPlayBackEvents_OnNotifyTimeEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // Same steps as add_OnRequestNextPlayFileName, for time notifications.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                sinkHelper.m_OnNotifyTimeDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnNotifyTime(_IMediaPlayBackEvents_OnNotifyTimeEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    if (null != sinkHelper.m_OnNotifyTimeDelegate && sinkHelper.m_OnNotifyTimeDelegate.Equals(d))
+                    {
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void add_OnPlaybackStatus(_IMediaPlayBackEvents_OnPlaybackStatusEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (null == m_ConnectionPoint)
+                    Init();
+
+                // Same steps as add_OnRequestNextPlayFileName, for playback status.
+                _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+
+                sinkHelper.m_OnPlaybackStatusDelegate = d;
+
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public void remove_OnPlaybackStatus(_IMediaPlayBackEvents_OnPlaybackStatusEventHandler d)
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
+                int count = m_aEventSinkHelpers.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
+                    if (null != sinkHelper.m_OnPlaybackStatusDelegate && sinkHelper.m_OnPlaybackStatusDelegate.Equals(d))
+                    {
+                        m_aEventSinkHelpers.RemoveAt(i);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                        if (count <= 1)
+                        {
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+        public _IMediaPlayBackEvents_EventProvider(Object cntr)
+        {
+            // The cast throws InvalidCastException if cntr is not a connection point container. No
+            // connection point is looked up until the first add.
+            m_ConnectionPointContainer = (UCOMIConnectionPointContainer)cntr;
+        }
+        public void Dispose()
+        {
+            // Runs Finalize now, then suppresses the finalizer so the garbage collector does not
+            // run it a second time.
+            Finalize();
+            System.GC.SuppressFinalize(this);
+        }
+    }
+
+}
