@@ -385,3 +385,173 @@ namespace MEDIADBPLAYBACKLib
     }
 
 }
+
+namespace MEDIADBPLAYBACKLib
+{
+    /// <summary>
+    /// The events interface's members, each passed on to the add_ or remove_ method above; and
+    /// Finalize, which Dispose calls.
+    /// </summary>
+    internal sealed partial class _IMediaPlayBackEvents_EventProvider
+    {
+        event _IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler _IMediaPlayBackEvents_Event.OnRequestNextPlayFileName
+        {
+            add { add_OnRequestNextPlayFileName(value); }
+            remove { remove_OnRequestNextPlayFileName(value); }
+        }
+        event _IMediaPlayBackEvents_OnClickEventHandler _IMediaPlayBackEvents_Event.OnClick
+        {
+            add { add_OnClick(value); }
+            remove { remove_OnClick(value); }
+        }
+        event _IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler _IMediaPlayBackEvents_Event.OnRequestAVIFileName
+        {
+            add { add_OnRequestAVIFileName(value); }
+            remove { remove_OnRequestAVIFileName(value); }
+        }
+        event _IMediaPlayBackEvents_OnAVINotifyEventHandler _IMediaPlayBackEvents_Event.OnAVINotify
+        {
+            add { add_OnAVINotify(value); }
+            remove { remove_OnAVINotify(value); }
+        }
+        event _IMediaPlayBackEvents_OnNotifyTimeEventHandler _IMediaPlayBackEvents_Event.OnNotifyTime
+        {
+            add { add_OnNotifyTime(value); }
+            remove { remove_OnNotifyTime(value); }
+        }
+        event _IMediaPlayBackEvents_OnPlaybackStatusEventHandler _IMediaPlayBackEvents_Event.OnPlaybackStatus
+        {
+            add { add_OnPlaybackStatus(value); }
+            remove { remove_OnPlaybackStatus(value); }
+        }
+
+        /// <summary>
+        /// Unadvises every helper still connected and drops both fields, as the last remove does.
+        /// A plain method, since C# lets no destructor be called by name.
+        /// </summary>
+        private void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                // Null while nothing is connected, so there is nothing to let go of.
+                if (null != m_ConnectionPoint)
+                {
+                    foreach (_IMediaPlayBackEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Video export notice codes; they pass as cast numbers.
+    /// </summary>
+    public enum EAVINotifyStatusCode
+    {
+    }
+
+    /// <summary>
+    /// Time notice kinds; they pass as cast numbers.
+    /// </summary>
+    public enum ENotifyTimeType
+    {
+    }
+
+    /// <summary>
+    /// Playback status codes; they pass as cast numbers.
+    /// </summary>
+    public enum ENotifyStatusCode
+    {
+    }
+
+    /// <summary>
+    /// The sink interface that the control calls through its connection point; its IID is the
+    /// one that Init looks up.
+    /// </summary>
+    [Guid("8C9898AD-4F00-49C9-BCA5-99255A6E398D")]
+    public interface _IMediaPlayBackEvents
+    {
+        void OnRequestNextPlayFileName();
+        void OnClick();
+        void OnRequestAVIFileName(object pvStartTime, object pvEndTime);
+        void OnAVINotify(EAVINotifyStatusCode eCode, int lParam1, int lParam2);
+        void OnNotifyTime(ENotifyTimeType eCode, object pvTime);
+        void OnPlaybackStatus(ENotifyStatusCode eStatusCode, int lParam1, int lParam2);
+    }
+
+    public delegate void _IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler();
+    public delegate void _IMediaPlayBackEvents_OnClickEventHandler();
+    public delegate void _IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler(object pvStartTime, object pvEndTime);
+    public delegate void _IMediaPlayBackEvents_OnAVINotifyEventHandler(EAVINotifyStatusCode eCode, int lParam1, int lParam2);
+    public delegate void _IMediaPlayBackEvents_OnNotifyTimeEventHandler(ENotifyTimeType eCode, object pvTime);
+    public delegate void _IMediaPlayBackEvents_OnPlaybackStatusEventHandler(ENotifyStatusCode eStatusCode, int lParam1, int lParam2);
+
+    /// <summary>
+    /// The control's six events for .NET handlers. The COM runtime creates the provider named in
+    /// the attribute for a control, passing the control as cntr.
+    /// </summary>
+    [ComEventInterface(typeof(_IMediaPlayBackEvents), typeof(_IMediaPlayBackEvents_EventProvider))]
+    public interface _IMediaPlayBackEvents_Event
+    {
+        event _IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler OnRequestNextPlayFileName;
+        event _IMediaPlayBackEvents_OnClickEventHandler OnClick;
+        event _IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler OnRequestAVIFileName;
+        event _IMediaPlayBackEvents_OnAVINotifyEventHandler OnAVINotify;
+        event _IMediaPlayBackEvents_OnNotifyTimeEventHandler OnNotifyTime;
+        event _IMediaPlayBackEvents_OnPlaybackStatusEventHandler OnPlaybackStatus;
+    }
+
+    /// <summary>
+    /// The sink advised for one handler: the provider sets the cookie and one delegate field, and
+    /// each event calls its delegate when that field is set.
+    /// </summary>
+    internal sealed class _IMediaPlayBackEvents_SinkHelper : _IMediaPlayBackEvents
+    {
+        public int m_dwCookie;
+        public _IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler m_OnRequestNextPlayFileNameDelegate;
+        public _IMediaPlayBackEvents_OnClickEventHandler m_OnClickDelegate;
+        public _IMediaPlayBackEvents_OnRequestAVIFileNameEventHandler m_OnRequestAVIFileNameDelegate;
+        public _IMediaPlayBackEvents_OnAVINotifyEventHandler m_OnAVINotifyDelegate;
+        public _IMediaPlayBackEvents_OnNotifyTimeEventHandler m_OnNotifyTimeDelegate;
+        public _IMediaPlayBackEvents_OnPlaybackStatusEventHandler m_OnPlaybackStatusDelegate;
+
+        public void OnRequestNextPlayFileName()
+        {
+            if (null != m_OnRequestNextPlayFileNameDelegate)
+                m_OnRequestNextPlayFileNameDelegate();
+        }
+        public void OnClick()
+        {
+            if (null != m_OnClickDelegate)
+                m_OnClickDelegate();
+        }
+        public void OnRequestAVIFileName(object pvStartTime, object pvEndTime)
+        {
+            if (null != m_OnRequestAVIFileNameDelegate)
+                m_OnRequestAVIFileNameDelegate(pvStartTime, pvEndTime);
+        }
+        public void OnAVINotify(EAVINotifyStatusCode eCode, int lParam1, int lParam2)
+        {
+            if (null != m_OnAVINotifyDelegate)
+                m_OnAVINotifyDelegate(eCode, lParam1, lParam2);
+        }
+        public void OnNotifyTime(ENotifyTimeType eCode, object pvTime)
+        {
+            if (null != m_OnNotifyTimeDelegate)
+                m_OnNotifyTimeDelegate(eCode, pvTime);
+        }
+        public void OnPlaybackStatus(ENotifyStatusCode eStatusCode, int lParam1, int lParam2)
+        {
+            if (null != m_OnPlaybackStatusDelegate)
+                m_OnPlaybackStatusDelegate(eStatusCode, lParam1, lParam2);
+        }
+    }
+}
