@@ -70,6 +70,14 @@ namespace Tests
         [Fact]
         public void Unsubscribe_RemovesOneSubscriptionOfAnEqualHandler()
         {
+            // Before the first add nothing is connected, and a remove on any event changes nothing.
+            m_Events.OnRequestNextPlayFileName -= First;
+            m_Events.OnClick -= First;
+            m_Events.OnRequestAVIFileName -= (start, end) => { };
+            m_Events.OnAVINotify -= (code, p1, p2) => { };
+            m_Events.OnNotifyTime -= (code, time) => { };
+            m_Events.OnPlaybackStatus -= (code, p1, p2) => { };
+
             // Each += and -= makes a new delegate of the method, as a caller's code does.
             m_Events.OnClick += First;
             m_Events.OnClick += Second;

@@ -73,7 +73,7 @@ namespace MEDIADBPLAYBACKLib
             {
                 // The count is read before any removal. The loop exits right after a RemoveAt, so
                 // the stale count is never used to index the shortened list.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -133,7 +133,7 @@ namespace MEDIADBPLAYBACKLib
             try
             {
                 // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -186,7 +186,7 @@ namespace MEDIADBPLAYBACKLib
             try
             {
                 // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -239,7 +239,7 @@ namespace MEDIADBPLAYBACKLib
             try
             {
                 // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -292,7 +292,7 @@ namespace MEDIADBPLAYBACKLib
             try
             {
                 // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -345,7 +345,7 @@ namespace MEDIADBPLAYBACKLib
             try
             {
                 // Same matching and cleanup rules as remove_OnRequestNextPlayFileName.
-                int count = m_aEventSinkHelpers.Count;
+                int count = null != m_aEventSinkHelpers ? m_aEventSinkHelpers.Count : 0;
                 for (int i = 0; i < count; i++)
                 {
                     _IMediaPlayBackEvents_SinkHelper sinkHelper = (_IMediaPlayBackEvents_SinkHelper)m_aEventSinkHelpers[i];
