@@ -26,12 +26,10 @@ namespace MEDIADBPLAYBACKLib
         /// </summary>
         private void Init()
         {
-            UCOMIConnectionPoint pCP = null;
-            Guid tmp = new Guid(new byte[] { 0xad, 0x98, 0x98, 0x8c, 0x0, 0x4f, 0xc9, 0x49, 0xbc, 0xa5, 0x99, 0x25, 0x5a, 0x6e, 0x39, 0x8d });
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
+            Guid eventInterfaceId = new Guid(new byte[] { 0xad, 0x98, 0x98, 0x8c, 0x0, 0x4f, 0xc9, 0x49, 0xbc, 0xa5, 0x99, 0x25, 0x5a, 0x6e, 0x39, 0x8d });
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventInterfaceId, out m_ConnectionPoint);
 
-            m_ConnectionPoint = pCP;
-            m_aEventSinkHelpers = new System.Collections.ArrayList() ; 
+            m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
         public void add_OnRequestNextPlayFileName(_IMediaPlayBackEvents_OnRequestNextPlayFileNameEventHandler d)
