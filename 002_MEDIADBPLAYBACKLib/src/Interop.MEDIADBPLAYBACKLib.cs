@@ -46,11 +46,9 @@ namespace MEDIADBPLAYBACKLib
                 // The helper is created before the delegate is stored because Advise needs the
                 // sink object.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
                 // The cookie identifies this one subscription, and Unadvise needs it later. If
                 // Advise throws, the helper is never added to the list.
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 // Only this handler's field is set. The other delegate fields stay null, which the
                 // null check in the remove methods relies on.
@@ -111,9 +109,7 @@ namespace MEDIADBPLAYBACKLib
 
                 // Same steps as add_OnRequestNextPlayFileName, storing the click handler.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 sinkHelper.m_OnClickDelegate = d;
 
@@ -164,9 +160,7 @@ namespace MEDIADBPLAYBACKLib
 
                 // Same steps as add_OnRequestNextPlayFileName, for the video file name request.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 sinkHelper.m_OnRequestAVIFileNameDelegate = d;
 
@@ -217,9 +211,7 @@ namespace MEDIADBPLAYBACKLib
 
                 // Same steps as add_OnRequestNextPlayFileName, for the notify event.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 sinkHelper.m_OnAVINotifyDelegate = d;
 
@@ -270,9 +262,7 @@ namespace MEDIADBPLAYBACKLib
 
                 // Same steps as add_OnRequestNextPlayFileName, for time notifications.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 sinkHelper.m_OnNotifyTimeDelegate = d;
 
@@ -323,9 +313,7 @@ namespace MEDIADBPLAYBACKLib
 
                 // Same steps as add_OnRequestNextPlayFileName, for playback status.
                 _IMediaPlayBackEvents_SinkHelper sinkHelper = new _IMediaPlayBackEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 
                 sinkHelper.m_OnPlaybackStatusDelegate = d;
 
