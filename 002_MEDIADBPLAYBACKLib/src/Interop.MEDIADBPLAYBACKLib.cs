@@ -369,10 +369,6 @@ namespace MEDIADBPLAYBACKLib
         }
     }
 
-}
-
-namespace MEDIADBPLAYBACKLib
-{
     /// <summary>
     /// The events interface's members, each passed on to the add_ or remove_ method above; and
     /// Finalize, which Dispose calls.
